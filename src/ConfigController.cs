@@ -22,6 +22,12 @@ public class ConfigController : MonoBehaviour
        "TarX*:0.5;" +
        "TarY*:0.0;" +
        "TarZ*:27;" +
+       "CamX*:0;" +
+       "CamY*:1;" +
+       "CamZ*:0;" +
+       "CamRotX*:0;" +
+       "CamRotY*:0;" +
+       "CamFOV*:60;" +
        "Effects*:0;" +
        "TarMesh*:1;" +
        "ShowHealth*:0;" +

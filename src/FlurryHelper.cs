@@ -147,7 +147,7 @@ public class FlurryHelper : MonoBehaviour
                 FD.FightStart++;
 
                 // The "FT Fight Level N Start" event goes out once per stage; "Fight Level N
-                // Start" goes out on every start.
+                // Start" goes out on every start, and a replay leaves LevelStart as it is.
                 int laStage = PlayerGameData.Stage;
 
                 if (FD.LevelStart.Contains(laStage) == false)
@@ -158,9 +158,7 @@ public class FlurryHelper : MonoBehaviour
                 }
                 else
                 {
-                    List<int> la;
                     FlurryAgent.Instance.logEvent("Fight Level " + laStage + " Start");
-                    (la = FD.LevelStart)[laStage] = la[laStage] + 1;
                 }
 
 
@@ -249,6 +247,10 @@ public class FlurryHelper : MonoBehaviour
 
     private static void SaveToFile()
     {
+        // Awake names the file only after the session's first save.
+        if (filename == string.Empty)
+            return;
+        File.WriteAllText(GetPath(filename), JsonMapper.ToJson(FD));
     }
 
     private static string GetPath(string filename)

@@ -97,12 +97,12 @@ public class MutantEnemy : BaseEnemy
 				et.StepX = Mathf.Sign(et.X - prev.X) * (walkingSpeed/distance * Mathf.Abs(prev.X - et.X));
 				et.StepZ = Mathf.Sign(et.Z - prev.Z) * (walkingSpeed/distance * Mathf.Abs(prev.Z - et.Z));
 				
-				// Number of frames the leg takes. Example: distance 5 with StepZ 0.4 gives 12.5.
-				// The rotation change is spread evenly over those frames.
-				float time = distance / et.StepZ;
+				// Number of frames the leg takes: it ends when Z is reached, after dZ / StepZ =
+				// distance / walkingSpeed frames. The rotation change is spread evenly over them.
+				float time = distance / walkingSpeed;
 				float dR = et.R - prev.R;
 
-				et.StepR = Mathf.Sign(et.R - prev.R) * (dR / time);
+				et.StepR = dR / time;
 			}
 			prev = et;
 		}
@@ -149,6 +149,7 @@ public class MutantEnemy : BaseEnemy
 		switch (state)
 		{
 		case State.RUN:
+		{
 			Speed = 1f;
 			timer += Time.deltaTime;
 
@@ -179,6 +180,7 @@ public class MutantEnemy : BaseEnemy
 					ChangeState(State.ATTACK);
 				}
 			}
+		}
 			break;
 		case State.ATTACK:
 		{

@@ -10,9 +10,8 @@ public class UIEndGameMenu : UIBaseMenu
     {
         base.Awake();
         
-        // Registers under PrepareGame, though GameController opens this screen as
-        // MenuType.EndGame.
-        Type = MenuType.PrepareGame;
+        // Registers under EndGame, the type GameController opens this screen as.
+        Type = MenuType.EndGame;
     }
 
     UILabel LabelTitle, LabelKills, LabelTime, LabelBullets, LabelHits, LabelHeadshot;

@@ -21,9 +21,21 @@ public class UTable
     public Color hilightColor;
     private Color normalColor;
 
+    /// <summary>
+    /// Call from OnGUI: draws rows 0 to rows - 1 through CreateRow in a scroll view of width by
+    /// height.
+    /// </summary>
     public void CreateTable(int rows, int columns, float width, float height, int[] hilight_col, string[] searchKeys)
     {
-
+        normalColor = GUI.color;
+        shownRows = 0;
+        scrollPos = GUI.BeginScrollView(new Rect(0, 0, width, height), scrollPos, new Rect(0, 0, ToggleWidth + columns * CellWidth, rows * CellHeight));
+        for (int i = 0; i < rows && i < row.Count; i++)
+        {
+            CreateRow(i, columns, hilight_col, searchKeys);
+        }
+        GUI.EndScrollView();
+        GUI.color = normalColor;
     }
 
     /// <summary>
@@ -124,9 +136,51 @@ public class UTable
         return attr;
     }
 
+    const float ToggleWidth = 40, CellWidth = 100, CellHeight = 25;
+    private int shownRows;
+
+    /// <summary>
+    /// Skips the row unless it holds one of searchKeys (when any are given); the toggle, labelled
+    /// with the row index, queues the row in remover and selected_row.
+    /// </summary>
     void CreateRow(int currentRow, int _columnCount, int[] hilight_col, string[] searchKeys)
     {
+        ArrayList data = GetRow(currentRow);
+        bool found = searchKeys == null || searchKeys.Length == 0;
+        for (int k = 0; !found && k < searchKeys.Length; k++)
+        {
+            foreach (object cell in data)
+            {
+                found |= cell != null && cell.ToString().Contains(searchKeys[k]);
+            }
+        }
+        if (!found)
+            return;
 
+        float y = shownRows++ * CellHeight;
+        bool queued = remover.Contains(data);
+        if (GUI.Toggle(new Rect(0, y, ToggleWidth, CellHeight), queued, currentRow.ToString()) != queued)
+        {
+            if (queued)
+            {
+                remover.Remove(data);
+                selected_row.Remove(data);
+            }
+            else
+            {
+                remover.Add(data);
+                selected_row.Add(data);
+            }
+        }
+
+        for (int j = 0; j < _columnCount && j < data.Count; j++)
+        {
+            string cell = data[j] as string ?? string.Empty;
+            bool hilight = (hilight_col != null && System.Array.IndexOf(hilight_col, j) >= 0) || (hilight_empty && cell.Length == 0);
+            GUI.color = hilight ? hilightColor : normalColor;
+            data[j] = GUI.TextField(new Rect(ToggleWidth + j * CellWidth, y, CellWidth, CellHeight), cell);
+        }
+        GUI.color = normalColor;
     }
 
     ArrayList Parse(string text)

@@ -143,7 +143,7 @@ public class WeaponLookController : BaseMonoBehaviour
                 EnemyBullet bullet = hit.collider.gameObject.GetComponent<EnemyBullet>();
 
                 // попали в неживого противника или в пулю
-                if ((bullet && !bullet.dead) || (enemy && !enemy.IsDead))
+                if ((bullet && !bullet.IsDead) || (enemy && !enemy.IsDead))
                 {
 
                     // The impact type follows the last live target processed, even if that target

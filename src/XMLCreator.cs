@@ -10,6 +10,24 @@ public class XMLCreator : MonoBehaviour {
     public static void CreatexML(string filepath, ArrayList row) {
         try
         {
+            // One element per line, as UXMLReader reads it; the closing newline lets the last line
+            // be read.
+            ArrayList names = (ArrayList)row[0];
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            for (int i = 1; i < row.Count; i++)
+            {
+                ArrayList data = (ArrayList)row[i];
+                text.Append("<row");
+                for (int j = 0; j < names.Count; j++)
+                {
+                    text.Append(" " + names[j] + "=\"" + (j < data.Count ? data[j] : string.Empty) + "\"");
+                }
+                text.Append(" />\n");
+            }
+            System.IO.File.WriteAllText(filepath, text.ToString());
+
+            error = string.Empty;
+            info = string.Empty;
         }
         catch (System.Exception ex)
         {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Payload of the button events; button is the EventButton that sent it.
+/// </summary>
+public class ButtonEvent
+{
+    public EventButton button;
+}
