@@ -141,6 +141,9 @@ public class WeaponLookController : BaseMonoBehaviour
 
                 BaseEnemy enemy = organ != null ? organ.GetBaseEnemy() : null;
                 EnemyBullet bullet = hit.collider.gameObject.GetComponent<EnemyBullet>();
+                // A shot-down bullet is skipped, so the shot goes on to what is behind it.
+                if (bullet && bullet.IsDead)
+                    continue;
 
                 // попали в неживого противника или в пулю
                 if ((bullet && !bullet.IsDead) || (enemy && !enemy.IsDead))

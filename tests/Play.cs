@@ -29,7 +29,7 @@ static class Play
         log = new StringWriter();
         Console.SetOut(log);
         Launcher.Boot(Folder);
-        UserData.Init(true);
+        UserData.DeleteAll();
         FlurryHelper.Init();
         typeof(GameController).GetProperty("Play").GetSetMethod(true).Invoke(null, new object[] { false });
         Launcher.Boot(Folder);

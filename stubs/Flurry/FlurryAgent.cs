@@ -23,20 +23,13 @@ public class FlurryAgent
 	/// </summary>
 	public readonly List<KeyValuePair<string, Dictionary<string, string>>> Events = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
-	/// <summary>
-	/// Key of the open session, null while none is open.
-	/// </summary>
-	public string SessionKey { get; private set; }
-
 	public void onStartSession (string apiKey)
 	{
-		SessionKey = apiKey;
 		Debug.Log("FlurryAgent: session started");
 	}
 
 	public void onEndSession ()
 	{
-		SessionKey = null;
 		Debug.Log("FlurryAgent: session ended");
 	}
 

@@ -191,10 +191,13 @@ namespace UnityEngine
             keysUp.Clear();
         }
 
+        /// <summary>
+        /// A behaviour switched on during the pass waits for the next frame.
+        /// </summary>
         static void Pass(string message)
         {
-            for (int i = 0; i < behaviours.Count; i++)
-                if (behaviours[i].started && Runs(behaviours[i])) Call(behaviours[i], message);
+            foreach (MonoBehaviour b in behaviours.Where(b => b.started && Runs(b)).ToList())
+                if (Runs(b)) Call(b, message);
         }
 
         static bool Runs(MonoBehaviour b) => !b.dead && b.awoken && b.on && b.go.activeInHierarchy;

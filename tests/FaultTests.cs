@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The first commit's faults that stopped a job: the end screen under the rate prompt, the mutant's
+/// turns, and shots taken by a downed enemy bullet.
+/// </summary>
+public class FaultTests
+{
+    [Fact]
+    public void TheEndScreenStaysUnderTheRatePromptAndIsShownOnce()
+    {
+        Round.Win();
+        string s = Play.Do("wait 1", "screen");
+        Assert.Contains("label LabelTitle: Like the game?", s);
+        Assert.Contains("label LabelTitle: Victory", s);
+        Assert.Contains("button MainMenuButton", s);
+        Assert.Equal(1, FlurryAgent.Instance.Events.Count(e => e.Key == "EndGameShow"));
+    }
+
+    [Fact]
+    public void AMutantNoHitSlowedEndsEachLegFacingItsWaypoint()
+    {
+        Round.ToBriefing();
+        Round.Start();
+        EnemyCreator.Instance.Create(EnemyType.MUTANT);
+        Play.Do("wait 0.03");
+        Transform mutant = Round.Enemies.OfType<MutantEnemy>().Single().transform;
+        List<EnemyTrajectory> path = mutant.parent.GetComponent<MutantSpawnPoint>().trajectory;
+        int leg = 0;
+        Assert.True(Round.Until(() =>
+        {
+            if (Math.Abs(mutant.localPosition.z - path[leg].Z) > 1e-3f)
+                return false;
+            Assert.InRange(((mutant.localEulerAngles.y - path[leg].R) % 360 + 540) % 360 - 180, -1.5f, 1.5f);
+            return ++leg == path.Count;
+        }, 10, 0.03f));
+    }
+
+    [Fact]
+    public void ADownedEnemyBulletTakesNoMoreShots()
+    {
+        Round.ToBriefing();
+        // No gunmen in the way; bugs fire one projectile a stop, which hangs where it was fired; no
+        // recoil, so that every shot takes the same ray.
+        ConfigController.parameters["Humanoid. Spawn latency*"] = "1000";
+        ConfigController.parameters["Bug. Chance of stop*"] = "10";
+        ConfigController.parameters["Bug. Chance of first*"] = "100";
+        ConfigController.parameters["Bug. Decrease Chance*"] = "100";
+        ConfigController.parameters["Bug. Projectile speed*"] = "0.01";
+        ConfigController.parameters["Recoil increase speed*"] = "0";
+        Round.Start();
+        EnemyCreator.Instance.Create(EnemyType.BUG);
+        EnemyBullet bullet = null;
+        Assert.True(Round.Until(() => (bullet = EnemyBullet.BulletsAll.FirstOrDefault(b => b && !b.IsDead)) != null, 30));
+        BugEnemy bug = Round.Enemies.OfType<BugEnemy>().Single();
+        int health = bug.Health;
+        Play.Do("wait 0.03");
+        Round.AimAt(bug.transform.FindChild("Head"));
+        Play.Do("tap FireButton");
+        Assert.True(bullet.IsDead);
+        Assert.Equal(1, PlayerGameData.CountOfProjectileDowned);
+        Assert.Equal(health, bug.Health);
+        Play.Do("hold FireButton 0.5");
+        Assert.Equal(1, PlayerGameData.CountOfProjectileDowned);
+        Assert.True(bug.Health < health);
+    }
+}
+
+/// <summary>
+/// Rules the round rests on: no damage after the win, the grenade sparing gunmen in cover, no fire
+/// while paused.
+/// </summary>
+public class RoundRuleTests
+{
+    [Fact]
+    public void DamageAfterTheWinIsIgnored()
+    {
+        Round.WinningKill();
+        int health = PlayerGameData.Health;
+        GameController.Instance.Damage(health, EnemyAttackType.MutantMelee, Vector3.zero);
+        Assert.Equal(health, PlayerGameData.Health);
+        Assert.Contains("label LabelTitle: Victory", Play.Do("wait 3.5", "screen"));
+    }
+
+    [Fact]
+    public void TheGrenadeKillsExposedEnemiesButNotGunmenInCover()
+    {
+        Round.ToBriefing();
+        Round.Start();
+        HumanoidEnemy covered = null;
+        Assert.True(Round.Until(() => (covered = Round.Enemies.OfType<HumanoidEnemy>().FirstOrDefault(e => e.InCover)) != null, 30, 0.03f));
+        EnemyCreator.Instance.Create(EnemyType.MUTANT);
+        Play.Do("wait 0.03");
+        MutantEnemy mutant = Round.Enemies.OfType<MutantEnemy>().Single();
+        Play.Do("tap GrenadeButton", "wait 1.5");
+        Assert.True(mutant.IsDead);
+        Assert.False(covered.IsDead);
+        Assert.Equal(0, PlayerGameData.Grenade);
+    }
+
+    [Fact]
+    public void FireIsRefusedWhilePaused()
+    {
+        Round.ToBriefing();
+        Round.Start();
+        Play.Do("tap PauseButton", "hold FireButton 0.5", "tap FireButton");
+        Assert.Equal(PlayerGameData.AmmoMax, PlayerGameData.Ammo);
+        Assert.Equal(0, PlayerGameData.BulletsAll);
+    }
+}

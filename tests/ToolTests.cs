@@ -1,0 +1,95 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// ConfigController's editor: SAVE, LOAD and NEW on config.txt in the data folder.
+/// </summary>
+public class ConfigEditorTests
+{
+    [Fact]
+    public void ConfigEditorSavesLoadsAndRestoresTheDefaults()
+    {
+        Play.Boot();
+        ConfigController.Show(true);
+        Play.Do("tap SAVE");
+        string file = Path.Combine(Play.Folder, "config.txt");
+        string saved = File.ReadAllText(file);
+        Assert.Contains("Ammo*:30;", saved);
+        File.WriteAllText(file, saved.Replace("Ammo*:30;", "Ammo*:7;"));
+        Play.Do("tap LOAD");
+        Assert.Equal(7f, ConfigController.FindFloat("Ammo*"));
+        Play.Do("tap NEW");
+        Assert.Equal(30f, ConfigController.FindFloat("Ammo*"));
+    }
+}
+
+/// <summary>
+/// Draws a UTable from OnGUI, as a table tool would, with a search key.
+/// </summary>
+public class TableView : MonoBehaviour
+{
+    public UTable table;
+    public string[] keys;
+
+    void OnGUI()
+    {
+        table.CreateTable(table.row.Count, 2, 400, 300, null, keys);
+    }
+}
+
+/// <summary>
+/// The XML table tool: CreatexML against ParseXML, and UTable's drawing, search and delete queue.
+/// </summary>
+public class XmlTableTests
+{
+    static ArrayList Rows(params string[][] rows)
+    {
+        ArrayList list = new ArrayList();
+        foreach (string[] r in rows)
+            list.Add(new ArrayList(r));
+        return list;
+    }
+
+    [Fact]
+    public void TableWrittenByCreatexmlReadsBackEqualThroughParsexml()
+    {
+        ArrayList rows = Rows(new[] { "name", "kind", "note" }, new[] { "apple", "fruit", "" }, new[] { "carrot", "root", "two words" });
+        string name = "table" + Guid.NewGuid().ToString("N");
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", name + ".txt");
+        try
+        {
+            XMLCreator.CreatexML(file, rows);
+            Assert.Equal(string.Empty, XMLCreator.error);
+            Assert.Equal(rows, XMLCreator.ParseXML(name));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
+    public void TableDrawnWithASearchKeyShowsMatchingRowsAndQueuesATickedRowForDelete()
+    {
+        Play.Boot();
+        UTable table = new UTable();
+        foreach (ArrayList r in Rows(new[] { "name", "kind" }, new[] { "apple", "fruit" }, new[] { "carrot", "root" }, new[] { "banana", "fruit" }))
+            table.AddRowData(r);
+        TableView view = new GameObject("Table").AddComponent<TableView>();
+        view.table = table;
+        view.keys = new[] { "fruit" };
+        ConfigController.Show(true);
+        string s = Play.Do("wait 0.1", "screen");
+        Assert.Contains("gui 1\n", s);
+        Assert.Contains("gui 3\n", s);
+        Assert.DoesNotContain("gui 0\n", s);
+        Assert.DoesNotContain("gui 2\n", s);
+        Play.Do("tap 3");
+        Assert.Equal(new[] { table.row[3] }, table.remover.ToArray());
+        table.Delete();
+        Assert.Equal(Rows(new[] { "name", "kind" }, new[] { "apple", "fruit" }, new[] { "carrot", "root" }), table.row);
+    }
+}
