@@ -393,8 +393,8 @@ public class EnemyCreator: BaseMonoBehaviour
     }
 
     /// <summary>
-    /// Every HumanoidEnemy in the scene when this runs becomes a cover template, hidden and
-    /// disabled. Duplicates made earlier are also found if still present.
+    /// Every Etalon HumanoidEnemy in the scene becomes a cover template, hidden and disabled.
+    /// Duplicates made earlier are left out.
     /// </summary>
     private void InitCovers()
     {
@@ -402,6 +402,7 @@ public class EnemyCreator: BaseMonoBehaviour
         Covers = new List<HumanoidCover>();
         foreach (UnityEngine.Object obj in humanoidTransforms)
         {
+            if (!((HumanoidEnemy) obj).Etalon) continue;
             Covers.Add(new HumanoidCover()
             {
                 HumanoidEtalon = (HumanoidEnemy) obj

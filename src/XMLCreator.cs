@@ -10,10 +10,10 @@ public class XMLCreator : MonoBehaviour {
     public static void CreatexML(string filepath, ArrayList row) {
         try
         {
-            // One element per line, as UXMLReader reads it; the closing newline lets the last line
-            // be read.
+            // One element per line, as UXMLReader reads it, inside one root element so XmlTextReader
+            // reads it too; the closing newline lets the last line be read.
             ArrayList names = (ArrayList)row[0];
-            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            System.Text.StringBuilder text = new System.Text.StringBuilder("<table>\n");
             for (int i = 1; i < row.Count; i++)
             {
                 ArrayList data = (ArrayList)row[i];
@@ -24,6 +24,7 @@ public class XMLCreator : MonoBehaviour {
                 }
                 text.Append(" />\n");
             }
+            text.Append("</table>\n");
             System.IO.File.WriteAllText(filepath, text.ToString());
 
             error = string.Empty;

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The first commit's faults that stopped a job: the end screen under the rate prompt, the mutant's
-/// turns, and shots taken by a downed enemy bullet.
+/// turns, shots taken by a downed enemy bullet, and gunmen lost after a quick retry.
 /// </summary>
 public class FaultTests
 {
@@ -67,6 +67,21 @@ public class FaultTests
         Play.Do("hold FireButton 0.5");
         Assert.Equal(1, PlayerGameData.CountOfProjectileDowned);
         Assert.True(bug.Health < health);
+    }
+
+    [Fact]
+    public void AQuickRetryGivesARoundWhoseGunmenKeepComing()
+    {
+        Round.ToBriefing();
+        // The first hit loses this round; the next one outlasts the 20 s it is watched.
+        ConfigController.parameters["Health*"] = "1";
+        Round.Start();
+        Assert.True(Round.Until(() => UIGameControl.MenuIsActive(MenuType.NoHealGame), 20));
+        ConfigController.parameters["Health*"] = "1000";
+        Assert.Contains("label LabelTitle: Briefing", Play.Do("wait 1", "tap CloseButton", "wait 1.1", "tap PlayButton", "screen"));
+        string s = Play.Do("tap PlayButton", "wait 20");
+        Assert.DoesNotContain("Exception", s);
+        Assert.Contains(Round.Enemies, e => e is HumanoidEnemy && !e.IsDead);
     }
 }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -54,9 +55,9 @@ public class XmlTableTests
     }
 
     [Fact]
-    public void TableWrittenByCreatexmlReadsBackEqualThroughParsexml()
+    public void TableWrittenByCreatexmlReadsBackThroughBothReaders()
     {
-        ArrayList rows = Rows(new[] { "name", "kind", "note" }, new[] { "apple", "fruit", "" }, new[] { "carrot", "root", "two words" });
+        ArrayList rows = Rows(new[] { "name", "kind", "note" }, new[] { "apple", "fruit", "" }, new[] { "carrot", "root", "two words" }, new[] { "pear", "fruit", "" });
         string name = "table" + Guid.NewGuid().ToString("N");
         string file = Path.Combine(AppContext.BaseDirectory, "Resources", name + ".txt");
         try
@@ -64,6 +65,8 @@ public class XmlTableTests
             XMLCreator.CreatexML(file, rows);
             Assert.Equal(string.Empty, XMLCreator.error);
             Assert.Equal(rows, XMLCreator.ParseXML(name));
+            Node[] fruit = new XMLHelper(name).GetNodesWithParam("kind", "fruit");
+            Assert.Equal(new[] { "apple", "pear" }, fruit.Select(n => n.GetValue("name")));
         }
         finally
         {
