@@ -72,11 +72,8 @@ public class FaultTests
     [Fact]
     public void AQuickRetryGivesARoundWhoseGunmenKeepComing()
     {
-        Round.ToBriefing();
-        // The first hit loses this round; the next one outlasts the 20 s it is watched.
-        ConfigController.parameters["Health*"] = "1";
-        Round.Start();
-        Assert.True(Round.Until(() => UIGameControl.MenuIsActive(MenuType.NoHealGame), 20));
+        Round.Lose();
+        // The next round outlasts the 20 s it is watched.
         ConfigController.parameters["Health*"] = "1000";
         Assert.Contains("label LabelTitle: Briefing", Play.Do("wait 1", "tap CloseButton", "wait 1.1", "tap PlayButton", "screen"));
         string s = Play.Do("tap PlayButton", "wait 20");

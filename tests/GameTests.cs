@@ -96,6 +96,18 @@ static class Round
     }
 
     /// <summary>
+    /// Plays a round up to the no-health popup.
+    /// </summary>
+    public static void Lose()
+    {
+        ToBriefing();
+        // The first hit is fatal, to keep the round short.
+        ConfigController.parameters["Health*"] = "1";
+        Start();
+        Assert.True(Until(() => UIGameControl.MenuIsActive(MenuType.NoHealGame), 20));
+    }
+
+    /// <summary>
     /// Wins a round and returns the end screen.
     /// </summary>
     public static string Win()
@@ -178,11 +190,7 @@ public class GameTests
     [Fact]
     public void ALostRoundGoesThroughTheNoHealPopupToRetry()
     {
-        Round.ToBriefing();
-        // The first hit is fatal, to keep the round short.
-        ConfigController.parameters["Health*"] = "1";
-        Round.Start();
-        Assert.True(Round.Until(() => UIGameControl.MenuIsActive(MenuType.NoHealGame), 20));
+        Round.Lose();
         string s = Play.Do("wait 1", "tap CloseButton", "screen");
         Assert.Contains("label LabelTitle: Defeat", s);
         Assert.Contains("button PlayButton: Retry", s);
