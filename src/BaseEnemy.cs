@@ -54,7 +54,7 @@ public class BaseEnemy : EnemyOrgan
     /// <param name="headshotShoot">was it headshot</param>
     public virtual void Bang(bool headshotShoot = false)
     {
-        // Stats and damage count only while the enemy is alive.
+        // Stats, damage, score and death count only while the enemy is alive.
         if (Health > 0)
         {
             PlayerGameData.BulletsGoal++;
@@ -80,16 +80,16 @@ public class BaseEnemy : EnemyOrgan
             Wait(ConfigController.FindFloat("AI. Slowing modifier time*"), () => { Speed = 1f; });
 
             UpdateHealth();
-        }
 
-        // Health is clamped to 0 so IsDead and the health bar never see a negative value.
-        if (Health <= 0)
-        {
-            Health = 0;
-            GameController.Instance.AddScore(headshotShoot);
+            // Health is clamped to 0 so IsDead and the health bar never see a negative value.
+            if (Health <= 0)
+            {
+                Health = 0;
+                GameController.Instance.AddScore(headshotShoot);
 
-            HealthBar.SetActive(false);
-            Death(headshotShoot, true);
+                HealthBar.SetActive(false);
+                Death(headshotShoot, true);
+            }
         }
     }
 

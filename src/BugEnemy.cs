@@ -226,10 +226,11 @@ public class BugEnemy : BaseEnemy
 			break;
 		case State.ATTACK:
 		{
-			// There is no break after this call. The rest of the case still runs this frame and
-			// can override the state.
+			// Once the game is complete the bug only aims: the rest of the case, which fires, is
+			// skipped.
 			if (GameController.GameComplete){
 				ChangeState(State.STOP_ATTACK);
+				break;
 			}
 			float Change = ConfigController.FindFloat ("Bug. Chance of first*");
 			float ChangeDec = ConfigController.FindFloat ("Bug. Decrease Chance*");
@@ -266,6 +267,7 @@ public class BugEnemy : BaseEnemy
 		case State.MELEE_ATTACK:
 			if (GameController.GameComplete){
 				ChangeState(State.STOP_MELEE_ATTACK);
+				break;
 			}
 			// Deals at most one melee hit per meleeDamageFrecuency seconds. lastMeleeShot starts
 			// at 0, so the first hit comes as soon as Time.time exceeds the period.

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves from its current position toward a target point, then spawns sparks and removes itself.
+/// Moves from its current position toward a target point, then spawns sparks and removes itself
+/// with them half a second later.
 /// </summary>
 public class Bullet : MonoBehaviour
 {
@@ -36,7 +37,7 @@ public class Bullet : MonoBehaviour
     {
         if (tCoef < 1 && started)
         {
-            tCoef += time / allTime;
+            tCoef = time / allTime;
             transform.position = Vector3.Lerp(start, finish, tCoef);
             
             time += Time.deltaTime;
@@ -55,7 +56,8 @@ public class Bullet : MonoBehaviour
             go.transform.localPosition = Vector3.zero;
             go.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
 
-            Destroy(gameObject);
+            // The bullet, and the sparks under it, go once the sparks have had time to play.
+            Destroy(gameObject, 0.5f);
         }
     }
 }

@@ -110,7 +110,8 @@ public class GameController : BaseMonoBehaviour
 
     /// <summary>
     /// Winning sets Win at once but stops the round three seconds later. Extra kills in that gap
-    /// can queue more StopGame calls; the Play check in StopGame makes the later ones do nothing.
+    /// can queue more StopGame calls; the Play check in StopGame makes the later ones do nothing,
+    /// and a call that comes while paused is queued again by UnpauseGame.
     /// </summary>
     public void AddKill()
     {
@@ -276,10 +277,16 @@ public class GameController : BaseMonoBehaviour
             EnemyCreator.Instance.ClearAll();
     }
 
+    /// <summary>
+    /// A win's delayed StopGame that fell in a pause did nothing, so a won round that resumes stops
+    /// three seconds later.
+    /// </summary>
     public void UnpauseGame()
     {
         PauseGame(false);
         WeaponLookController.instance.setWeaponState(true);
+        if (GameComplete)
+            Wait(3, () => { if (GameComplete) StopGame(); });
     }
 
     // Пауза для анимаций текстур в 2д

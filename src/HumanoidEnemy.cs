@@ -84,15 +84,15 @@ public class HumanoidEnemy : BaseEnemy
 				ChangeState(State.HIDE);
 			}
 			Vector3 pos = transform.localPosition;
-			// Moves against the sign of Offset, back toward the visible spot. Arrival is only
-			// checked on the X axis, so with Axis.Y this state never ends by position.
+			// Moves against the sign of Offset, back toward the visible spot. Arrival is checked
+			// on the axis it moves along.
 			float offsetStep = -Mathf.Sign(Offset) * walkingSpeed * Speed * Time.deltaTime;
 			pos += new Vector3(Direction == Axis.X ? offsetStep : 0f, Direction == Axis.Y ? offsetStep : 0f, 0f);			
 			transform.localPosition = pos;
+			float along = Direction == Axis.X ? pos.x : pos.y;
 			
-			if (Direction == Axis.X && 
-			    ((Mathf.Sign(Offset) == +1 && pos.x < 0) || 
-			 (Mathf.Sign(Offset) == -1 && pos.x > 0)
+			if (((Mathf.Sign(Offset) == +1 && along < 0) || 
+			 (Mathf.Sign(Offset) == -1 && along > 0)
 			 	))
 			{
 				ChangeState(State.AIM_FIRST);
@@ -105,11 +105,12 @@ public class HumanoidEnemy : BaseEnemy
 			float offsetStep = Mathf.Sign(Offset) * walkingSpeed * Speed * Time.deltaTime;
 			pos += new Vector3(Direction == Axis.X ? offsetStep : 0f, Direction == Axis.Y ? offsetStep : 0f, 0f);			
 			transform.localPosition = pos;
+			float along = Direction == Axis.X ? pos.x : pos.y;
 			
-			// Cover is reached once X passes Offset, measured in local space.
-			if (Direction == Axis.X && 
-			    ((Mathf.Sign(Offset) == +1 && pos.x - Offset > 0) || 
-			 (Mathf.Sign(Offset) == -1 && pos.x - Offset < 0)
+			// Cover is reached once the position on that axis passes Offset, measured in local
+			// space.
+			if (((Mathf.Sign(Offset) == +1 && along - Offset > 0) || 
+			 (Mathf.Sign(Offset) == -1 && along - Offset < 0)
 			 	))
 			{
 				ChangeState(State.COVER);
@@ -120,6 +121,7 @@ public class HumanoidEnemy : BaseEnemy
 		{
 			if (GameController.GameComplete){
 				ChangeState(State.AIM_LAST);
+				break;
 			}
 			float Chace = ConfigController.FindFloat("Humanoid. Chance of first*");
 			float ChanceDec = ConfigController.FindFloat ("Humanoid. Decrease Chance*");

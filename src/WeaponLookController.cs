@@ -46,7 +46,7 @@ public class WeaponLookController : BaseMonoBehaviour
     {
         // Fire and Shot both route to Shoot, so either event costs one bullet when the
         // rate-of-fire gate allows it.
-        Responder.Listen<GameEvent>(CEvent.GameEvent_Fire,     e => Shoot());
+        Responder.Listen<GameEvent>(CEvent.GameEvent_Fire,     e => { timerEventFire = 0; Shoot(); });
         Responder.Listen<GameEvent>(CEvent.GameEvent_Shot,     e => Shoot());
         Responder.Listen<GameEvent>(CEvent.GameEvent_Grenade,  e => Grenade());
         // Weapon sounds are stopped before reloading so a firing sound does not play over the

@@ -83,8 +83,8 @@ public class FaultTests
 }
 
 /// <summary>
-/// Rules the round rests on: no damage after the win, the grenade sparing gunmen in cover, no fire
-/// while paused.
+/// Rules the round rests on: no damage or bug fire after the win, a won round ending after a pause,
+/// the grenade sparing gunmen in cover, no fire while paused.
 /// </summary>
 public class RoundRuleTests
 {
@@ -96,6 +96,35 @@ public class RoundRuleTests
         GameController.Instance.Damage(health, EnemyAttackType.MutantMelee, Vector3.zero);
         Assert.Equal(health, PlayerGameData.Health);
         Assert.Contains("label LabelTitle: Victory", Play.Do("wait 3.5", "screen"));
+    }
+
+    [Fact]
+    public void BugsHoldTheirFireOnceTheRoundIsWon()
+    {
+        Round.ToBriefing();
+        // One kill wins; no gunmen; a bug stops at once and fires on every roll, about each second.
+        ConfigController.parameters["Kills*"] = "1";
+        ConfigController.parameters["Humanoid. Spawn latency*"] = "1000";
+        ConfigController.parameters["Bug. Chance of stop*"] = "100";
+        ConfigController.parameters["Bug. Chance of first*"] = "100";
+        ConfigController.parameters["Bug. Decrease Chance*"] = "0";
+        ConfigController.parameters["Bug. Aiming time*"] = "1";
+        Round.Start();
+        EnemyCreator.Instance.Create(EnemyType.BUG);
+        Assert.True(Round.Until(() => PlayerGameData.CountOfProjectile > 0, 30));
+        GameController.Instance.AddKill();
+        int fired = PlayerGameData.CountOfProjectile;
+        Play.Do("wait 2.5");
+        Assert.Equal(fired, PlayerGameData.CountOfProjectile);
+    }
+
+    [Fact]
+    public void AWinPausedBeforeItsStopEndsAfterResume()
+    {
+        Round.WinningKill();
+        Play.Do("tap PauseButton", "wait 3.5", "tap ResumeButton");
+        Assert.False(UIGameControl.MenuIsActive(MenuType.EndGame));
+        Assert.True(Round.Until(() => UIGameControl.MenuIsActive(MenuType.EndGame), 5));
     }
 
     [Fact]

@@ -3,10 +3,28 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Shooting: headshots, reloading and moving the crosshair.
+/// Shooting: headshots, reloading, moving the crosshair and the bullet's flight.
 /// </summary>
 public class WeaponTests
 {
+    [Fact]
+    public void ABulletFliesForItsWholeTimeAndItsSparksOutlastIt()
+    {
+        Round.ToBriefing();
+        Round.Start();
+        Play.Do("tap FireButton");
+        Bullet bullet = (Bullet)UnityEngine.Object.FindObjectOfType(typeof(Bullet));
+        // The same flight again, over a second.
+        bullet.StartMove(1f, bullet.finish);
+        Play.Do("wait 0.5");
+        Assert.True(bullet);
+        Assert.InRange((bullet.transform.position - bullet.start).magnitude / (bullet.finish - bullet.start).magnitude, 0.4f, 0.6f);
+        Play.Do("wait 0.6");
+        Assert.True(bullet && bullet.GetComponentInChildren<UISpriteAnimation>());
+        Play.Do("wait 0.5");
+        Assert.False(bullet);
+    }
+
     [Fact]
     public void AShotThroughAnEnemysHeadDealsTheHeadshotDamage()
     {
