@@ -96,7 +96,7 @@ public class LocalizeManager : MonoBehaviour {
 
     /// <summary>
     /// A font already mapped keeps its first group; later groups listing it again are skipped, so
-    /// repeated calls add nothing new. A null list aborts the rest of the build silently.
+    /// repeated calls add nothing new. A null list or an unassigned font is skipped.
     /// </summary>
     void GenerateFontDictionary()
     {
@@ -104,6 +104,7 @@ public class LocalizeManager : MonoBehaviour {
         {
             foreach (FontData o in font_data)
             {
+                if (o.fontsAtlases == null) continue;
                 List<UIFont> lst = new List<UIFont>();
                 foreach (Fonts m in o.fontsAtlases)
                 {
@@ -111,7 +112,7 @@ public class LocalizeManager : MonoBehaviour {
                 }
                 foreach (UIFont fnt in lst)
                 {
-                    if (!fonts.ContainsKey(fnt))
+                    if (fnt != null && !fonts.ContainsKey(fnt))
                     {
                         fonts.Add(fnt, o.fontsAtlases);
                     }

@@ -48,7 +48,7 @@ public class UIConfigMenu : UIBaseMenu
 
     public void ShowButton()
     {
-        SetActive(false);
+        SetActive(true);
     }
 
     public void HideAll()

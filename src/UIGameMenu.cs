@@ -174,8 +174,8 @@ public class UIGameMenu : UIBaseMenu
 	}
 
 	/// <summary>
-	/// Leaving the app while the HUD is active opens the pause menu, so play is not running on
-	/// return.
+	/// Leaving the app while the HUD is active and the countdown has finished opens the pause menu,
+	/// so play is not running on return.
 	/// </summary>
 	void OnApplicationPause(bool pause)
 	{
@@ -188,7 +188,7 @@ public class UIGameMenu : UIBaseMenu
 			FlurryHelper.StartSession();
 		}
 		if (pause) 
-			if (UIGameControl.MenuIsActive(MenuType.Game)) 
+			if (UIGameControl.MenuIsActive(MenuType.Game) && Ready) 
 				PauseGameClick();
 	}
 

@@ -9,7 +9,7 @@ public class UISorryEmailMenu : UIBaseMenu
 	protected override void Awake()
 	{
 		base.Awake();
-		base.Type = MenuType.Sorry;
+		base.Type = MenuType.SorryEmail;
 	}
 
 	/// <summary>
