@@ -1,5 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 //This script fills the variable Parameters, while the boolean "Ready" set as false. 
@@ -156,7 +157,7 @@ public class ConfigController : MonoBehaviour
             return 5;
         }
 
-        return float.Parse(parameters[inString]);
+        return float.Parse(parameters[inString], CultureInfo.InvariantCulture);
     }
 
     Dictionary<string, string> getConfigFromString(string config)
@@ -210,9 +211,9 @@ public class ConfigController : MonoBehaviour
 
         Dictionary<string, string> temp = new Dictionary<string, string>();
 
-        // The key and value arrays are built once and then edited in place; cc is the number of
-        // rows in use.
-        if (keys == null)
+        // The key and value arrays are built when the editor is shown (Show sets cc to 0) and then
+        // edited in place; cc is the number of rows in use.
+        if (keys == null || cc == 0)
         {
             keys = new string[parameters.Count];
             values = new string[parameters.Count];
@@ -245,6 +246,7 @@ public class ConfigController : MonoBehaviour
             if (configFile == null)
             {
                 ConfigController.parameters = getConfigFromString(defaultParameters);
+                cc = 0;
             }
             else
             {

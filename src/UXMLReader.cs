@@ -39,9 +39,9 @@ public class UXMLReader {
             curr_line++;
 
             int k = cstr.IndexOf("<");
-            // Skips the tag name: keeps text from the first space after "<", or from ">" if there
-            // is none.
-            int j = cstr.IndexOf(' ',k);
+            // Skips the tag name: keeps text from the first space after "<" (or in a line without
+            // "<"), or from ">" if there is none.
+            int j = cstr.IndexOf(' ',k + 1);
             if (j == -1) { j = cstr.IndexOf(">"); }
             if (j != -1)
             {

@@ -261,14 +261,14 @@ public class Utils
     }
 
 	/// <summary>
-	/// root is dereferenced on the next line even though the default is null, so callers must pass
-	/// a UIRoot. On screens wider than 2000 px the factor is forced to 0.75, discarding the camera
-	/// size.
+	/// Without a root the factor is 1 and the camera size is not applied. On screens wider than
+	/// 2000 px the factor is forced to 0.75, discarding the camera size.
 	/// </summary>
 	public static Vector2 GetPosFromPercent(Vector2 pos, UIRoot root = null)
 	{
 		float coef = (root == null || !root.automatic) ? 1f : (float)root.activeHeight / (float)Screen.height;
-		coef *= root.GetComponentInChildren<UICamera>().GetComponent<Camera>().orthographicSize;
+		if (root != null)
+			coef *= root.GetComponentInChildren<UICamera>().GetComponent<Camera>().orthographicSize;
 		if (Screen.width > 2000)
 			coef = 0.75f;
 		return new Vector2(Screen.width * pos.x * coef, Screen.height * pos.y * coef);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -24,6 +25,32 @@ public class ConfigEditorTests
         Assert.Equal(7f, ConfigController.FindFloat("Ammo*"));
         Play.Do("tap NEW");
         Assert.Equal(30f, ConfigController.FindFloat("Ammo*"));
+    }
+
+    [Fact]
+    public void ConfigEditorShownAgainKeepsItsRows()
+    {
+        Play.Boot();
+        ConfigController.Show(true);
+        Play.Do("wait 0.1");
+        ConfigController.Show(true);
+        Assert.Contains("gui Ammo*\n", Play.Do("wait 0.1", "screen"));
+    }
+
+    [Fact]
+    public void DecimalParametersReadTheSameUnderACommaDecimalCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Play.Boot();
+            Assert.Equal(0.5f, ConfigController.FindFloat("TarX*"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
 
@@ -67,6 +94,22 @@ public class XmlTableTests
             Assert.Equal(rows, XMLCreator.ParseXML(name));
             Node[] fruit = new XMLHelper(name).GetNodesWithParam("kind", "fruit");
             Assert.Equal(new[] { "apple", "pear" }, fruit.Select(n => n.GetValue("name")));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
+    public void BlankAndTextOnlyLinesAreSkippedByTheLineReader()
+    {
+        string name = "table" + Guid.NewGuid().ToString("N");
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", name + ".txt");
+        try
+        {
+            File.WriteAllText(file, "<table>\n<row name=\"apple\" kind=\"fruit\" />\n\nfruits\n<row name=\"pear\" kind=\"fruit\" />\n</table>\n");
+            Assert.Equal(Rows(new[] { "name", "kind" }, new[] { "apple", "fruit" }, new[] { "pear", "fruit" }), XMLCreator.ParseXML(name));
         }
         finally
         {
