@@ -251,7 +251,7 @@ public static class Scenes
         aim.touchArea = Add<ButtonListener>("AimArea", aim.transform);
         Box(aim.touchArea.gameObject, new Vector3(1280, 800, 1));
         aim.reloadIndicator = Add<UISlider>("ReloadIndicator", aim.transform);
-        Sprite("BlackPanel", Menu<UIConfigMenu>("ConfigMenu", ui, "ConfigButton=#config").transform);
+        Sprite("BlackPanel", Menu<UIConfigMenu>("ConfigMenu", gc, "ConfigButton=#config").transform);
 
         WeaponLookController look = Add<WeaponLookController>("WeaponLookController", null);
         look.weapon = weapon;
