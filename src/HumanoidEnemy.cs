@@ -91,9 +91,9 @@ public class HumanoidEnemy : BaseEnemy
 			transform.localPosition = pos;
 			float along = Direction == Axis.X ? pos.x : pos.y;
 			
-			if (((Mathf.Sign(Offset) == +1 && along < 0) || 
+			if ((Mathf.Sign(Offset) == +1 && along < 0) || 
 			 (Mathf.Sign(Offset) == -1 && along > 0)
-			 	))
+			 	)
 			{
 				ChangeState(State.AIM_FIRST);
 			}
@@ -109,9 +109,9 @@ public class HumanoidEnemy : BaseEnemy
 			
 			// Cover is reached once the position on that axis passes Offset, measured in local
 			// space.
-			if (((Mathf.Sign(Offset) == +1 && along - Offset > 0) || 
+			if ((Mathf.Sign(Offset) == +1 && along - Offset > 0) || 
 			 (Mathf.Sign(Offset) == -1 && along - Offset < 0)
-			 	))
+			 	)
 			{
 				ChangeState(State.COVER);
 			}
