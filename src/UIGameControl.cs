@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using UnityEngine;
 
 /// <summary>
@@ -33,7 +32,7 @@ public class UIGameControl : BaseMonoBehaviour
 	/// Nothing here handles the event until Init has registered its listeners, which happens after
 	/// the config is ready.
 	/// </summary>
-	public static void ShowMenu(MenuType type, [Optional][DefaultParameterValue(MenuType.None)] MenuType dontHide, bool remember = true)
+	public static void ShowMenu(MenuType type, MenuType dontHide = MenuType.None, bool remember = true)
 	{
 		Responder.Dispatch(null, CEvent.MenuEvent_ChangeState, new MenuEvent
 		{
@@ -43,7 +42,7 @@ public class UIGameControl : BaseMonoBehaviour
 		});
 	}
 
-	public static void ShowSorryMenu(string title, string desc, [Optional][DefaultParameterValue(MenuType.None)] MenuType dontHide, bool remember = true, UIGameState stateOnClose = null)
+	public static void ShowSorryMenu(string title, string desc, MenuType dontHide = MenuType.None, bool remember = true, UIGameState stateOnClose = null)
 	{
 		Responder.Dispatch(null, CEvent.MenuEvent_ChangeState, new MenuEvent
 		{
