@@ -400,12 +400,12 @@ public class EnemyCreator: BaseMonoBehaviour
     {
         var humanoidTransforms = FindObjectsOfType(typeof (HumanoidEnemy));
         Covers = new List<HumanoidCover>();
-        foreach (UnityEngine.Object obj in humanoidTransforms)
+        foreach (HumanoidEnemy humanoid in humanoidTransforms)
         {
-            if (!((HumanoidEnemy) obj).Etalon) continue;
+            if (!humanoid.Etalon) continue;
             Covers.Add(new HumanoidCover()
             {
-                HumanoidEtalon = (HumanoidEnemy) obj
+                HumanoidEtalon = humanoid
             });
         }
 

@@ -293,9 +293,8 @@ public class GameController : BaseMonoBehaviour
     private void SetAnimationPause(bool pause)
     {
         Object[] anims = FindObjectsOfType(typeof(UISpriteAnimation));
-        foreach (var o in anims)
+        foreach (UISpriteAnimation anim in anims)
         {
-            UISpriteAnimation anim = (UISpriteAnimation) o;
             anim.Pause(pause);
         }
     }

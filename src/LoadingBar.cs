@@ -19,9 +19,9 @@ public class LoadingBar : MonoBehaviour
 
         lines = new List<UISprite>();
 
-        foreach (var line in LinesParent)
+        foreach (Transform line in LinesParent)
         {
-            lines.Add(((Transform)line).GetComponent<UISprite>());
+            lines.Add(line.GetComponent<UISprite>());
         }
 
         // Sorted by name so that fill order follows the child names, not the hierarchy order.

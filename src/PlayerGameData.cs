@@ -146,7 +146,7 @@ public class PlayerGameData {
 				return 0;
 			}
 
-			return (float)BulletsCrit / (float)BulletsGoal;
+			return (float)BulletsCrit / BulletsGoal;
 		}
 	}
 
@@ -156,7 +156,7 @@ public class PlayerGameData {
 				return 0;
 			}
 
-			return (float)BulletsGoal / (float)BulletsAll;
+			return (float)BulletsGoal / BulletsAll;
 		}
 	}
 
@@ -166,7 +166,7 @@ public class PlayerGameData {
 				return 0;
 			}
 
-			return (float)BulletsCritAll / (float)BulletsGoalAll;
+			return (float)BulletsCritAll / BulletsGoalAll;
 		}
 	}
 
@@ -176,7 +176,7 @@ public class PlayerGameData {
 				return 0;
 			}
 
-			return (float)BulletsGoalAll / (float)BulletsAllAll;
+			return (float)BulletsGoalAll / BulletsAllAll;
 		}
 	}
 }

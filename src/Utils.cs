@@ -266,7 +266,7 @@ public class Utils
 	/// </summary>
 	public static Vector2 GetPosFromPercent(Vector2 pos, UIRoot root = null)
 	{
-		float coef = (root == null || !root.automatic) ? 1f : (float)root.activeHeight / (float)Screen.height;
+		float coef = (root == null || !root.automatic) ? 1f : (float)root.activeHeight / Screen.height;
 		if (root != null)
 			coef *= root.GetComponentInChildren<UICamera>().GetComponent<Camera>().orthographicSize;
 		if (Screen.width > 2000)
