@@ -55,7 +55,7 @@ public class UISettingsMenu : UIBaseMenu
 		Effects = UserData.Effects;
 		// Stored sensitivity is the slider value plus 0.5. For example, 1.5 gives sliderValue 1,
 		// which puts the slider at its midpoint.
-		sliderValue = UserData.Sensitive - 0.5f;
+		sliderValue = UserData.Sensitive - SLIDERDIFF;
 		prevMusic = Music;
 		prevSound = Sound;
 		prevSensitive = UserData.Sensitive;
@@ -108,7 +108,7 @@ public class UISettingsMenu : UIBaseMenu
 		}
 		// The slider position is written back before leaving. For example, sliderValue 0.5 stores
 		// 1.0.
-		UserData.Sensitive = sliderValue + 0.5f;
+		UserData.Sensitive = sliderValue + SLIDERDIFF;
 		UIMainControl.GoBack();
 		string text = string.Empty;
 		// Only the direction of a change above 0.01 is reported, as ">" or "<".
