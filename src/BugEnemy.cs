@@ -248,7 +248,7 @@ public class BugEnemy : BaseEnemy
 				bulletInstance.transform.parent = transform;
 				bulletInstance.transform.localPosition = Vector3.zero + new Vector3(0f, 0f, 0.5f);
 				bulletInstance.transform.parent = null;
-				SoundManager.Play("bug_shot", 2f, false, 0f, bulletInstance.transform);
+				SoundManager.Play(Sound.SOUND_BUG_PLASMABALL_SHOT, 2f, false, 0f, bulletInstance.transform);
 				PlayerGameData.CountOfProjectile++;
 			}
 			else
@@ -353,7 +353,7 @@ public class BugEnemy : BaseEnemy
 			{
 			case State.WALK:
 				SoundManager.Stop(transform);
-				SoundManager.Play("bug_movement", 2f, true, 0f, transform, speedDiff * 20f);
+				SoundManager.Play(Sound.SOUND_BUG_RUN, 2f, true, 0f, transform, speedDiff * 20f);
 				ChangeAnimation("Walk", true);
 				break;
 			case State.CHANGE_DIRECTION:
@@ -367,7 +367,7 @@ public class BugEnemy : BaseEnemy
 				break;
 			case State.STOP_MELEE_ATTACK:
 				SoundManager.Stop(transform);
-				SoundManager.Play("bug_in_range", 2f, true, 0f, transform);
+				SoundManager.Play(Sound.SOUND_BUG_IN_RANGE, 2f, true, 0f, transform);
 				ChangeAnimation("Aim", true);
 				timerAim = aimingTime + Random.Range(-1, 1);
 				break;
@@ -387,7 +387,7 @@ public class BugEnemy : BaseEnemy
 				break;
 			case State.MELEE_ATTACK:
 				SoundManager.Stop(transform);
-				SoundManager.Play("bug_melee_attack", 1f, true, 0f, transform);
+				SoundManager.Play(Sound.SOUND_BUG_MELEE_ATTACK, 1f, true, 0f, transform);
 				ChangeAnimation("MeleeAttack", true);
 				break;
 			case State.HIT:
@@ -396,7 +396,7 @@ public class BugEnemy : BaseEnemy
 				break;
 			case State.DEAD:
 				SoundManager.Stop(transform);
-				SoundManager.Play("bug_death", 3f, false, 0f, transform);
+				SoundManager.Play(Sound.SOUND_BUG_DEATH, 3f, false, 0f, transform);
 				break;
 			}
 		}

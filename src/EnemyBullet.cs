@@ -101,7 +101,7 @@ public class EnemyBullet : MonoBehaviour
 			case State.BANG:
 			{
 				SoundManager.Stop(transform);
-				SoundManager.Play("bug_projectile_hit", 2f, false, 0f, transform);
+				SoundManager.Play(Sound.SOUND_BUG_PLASMABALL_HIT, 2f, false, 0f, transform);
 				anim.namePrefix = "fx_plasmaball_hit_";
 				anim.loop = false;
 				anim.Reset();
@@ -133,7 +133,7 @@ public class EnemyBullet : MonoBehaviour
 	{
 		PlayerGameData.CountOfProjectileDowned ++;
 		SoundManager.Stop(transform);
-		SoundManager.Play("bug_projectile_explosion", 3f, false, 0f, transform);
+		SoundManager.Play(Sound.SOUND_BUG_PLASMABALL_EXPLOSION, 3f, false, 0f, transform);
 		health = 0f;
 		anim.framesPerSecond = 15;
 		anim.loop = false;

@@ -246,7 +246,7 @@ public class GameController : BaseMonoBehaviour
 
         if (PlayerGameData.Health <= 0)
         {
-            SoundManager.Play("player_death");
+            SoundManager.Play(Sound.SOUND_PLAYER_DEATH);
         }
 
         WeaponLookController.instance.setWeaponState(false);

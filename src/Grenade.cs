@@ -65,7 +65,7 @@ public class Grenade : MonoBehaviour
 
     public void Show(float timeToFly)
     {
-        SoundManager.Play("grenade_throw", 3, false, 0, transform);
+        SoundManager.Play(Sound.SOUND_GRENADE_THROW, 3, false, 0, transform);
         instance = this;
 
         t = 0;

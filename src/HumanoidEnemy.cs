@@ -266,7 +266,7 @@ public class HumanoidEnemy : BaseEnemy
 			{
 			case State.ATTACK:
 				SoundManager.Stop(transform);
-				SoundManager.Play("humanoidshot", 2f, true, 0f, transform);
+				SoundManager.Play(Sound.SOUND_HUMANIOD_SHOT, 2f, true, 0f, transform);
 				ChangeAnimation("Attack", true);
 				break;
 				
@@ -308,7 +308,7 @@ public class HumanoidEnemy : BaseEnemy
 				break;
 			case State.DEAD:
 				SoundManager.Stop(transform);
-				SoundManager.Play("humanoiddeath", 2f, false, 0f, transform);
+				SoundManager.Play(Sound.SOUND_HUMANIOD_DEATH, 2f, false, 0f, transform);
 				break;
 			}
 		}

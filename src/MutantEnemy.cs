@@ -262,20 +262,20 @@ public class MutantEnemy : BaseEnemy
 			{
 			case State.ATTACK:
 				SoundManager.Stop(transform);
-				SoundManager.Play("mutant_melee_attack", 2f, true, 0f, transform);
+				SoundManager.Play(Sound.SOUND_MUTANT_MELEE_ATTACK, 2f, true, 0f, transform);
 				ChangeAnimation("Attack", true);
 				lastShootTime = 0f;
 				break;
 			case State.RUN:
 				SoundManager.Stop(transform);
-				SoundManager.Play("mutant_movement", 3f, true, 0f, transform, speedDiff * 25f);
+				SoundManager.Play(Sound.SOUND_MUTANT_RUN, 3f, true, 0f, transform, speedDiff * 25f);
 				ChangeAnimation("Run", true);
 				break;
 			case State.HIT:
-				if (!SoundManager.IsPlaying("mutant_in_range", transform))
+				if (!SoundManager.IsPlaying(Sound.SOUND_MUTANT_IN_RANGE, transform))
 				{
 					SoundManager.Stop(transform);
-					SoundManager.Play("mutant_in_range", 3f, true, 0f, transform);
+					SoundManager.Play(Sound.SOUND_MUTANT_IN_RANGE, 3f, true, 0f, transform);
 				}
 				ChangeAnimation("Hit", true);
 				waitTimer = 1f;
@@ -286,7 +286,7 @@ public class MutantEnemy : BaseEnemy
 				break;
 			case State.DEAD:
 				SoundManager.Stop(transform);
-				SoundManager.Play("mutant_death", 3f, false, 0f, transform);
+				SoundManager.Play(Sound.SOUND_MUTANT_DEATH, 3f, false, 0f, transform);
 				break;
 			}
 		}

@@ -255,7 +255,7 @@ public class UIGameMenu : UIBaseMenu
 		SoundManager.Stop (grenade.transform, 0f);
 
 
-		SoundManager.Play ("grenadeexplosion", 10f, false, 0f, grenade.transform, 1f);
+		SoundManager.Play (Sound.SOUND_GRENADE_EXPLOSION, 10f, false, 0f, grenade.transform, 1f);
 		Debug.Log ("GRENADE " + grenade);
 		grenade.GetComponent<UISpriteAnimation>().Reset();
 

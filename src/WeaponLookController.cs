@@ -79,7 +79,7 @@ public class WeaponLookController : BaseMonoBehaviour
 		
         timerEventFire += Time.deltaTime;
         if (timerEventFire > 1)
-            SoundManager.Stop("player_fireloop", 0.4f, weapon.transform);
+            SoundManager.Stop(Sound.SOUND_SHOT_TAR_FIRE, 0.4f, weapon.transform);
     }
 
 
@@ -93,7 +93,7 @@ public class WeaponLookController : BaseMonoBehaviour
         // last shot, never during a reload, and only while the game is playing.
         if (Time.time > ConfigController.FindFloat("Rate of fire*") + lastShootTime && !Weapon.Reloading && GameController.Play)
         {
-            SoundManager.PlayOneShot("player_shot_tar21_singleshot", 2, 0, weapon.transform);
+            SoundManager.PlayOneShot(Sound.SOUND_SHOT_TAR_SINGLE, 2, 0, weapon.transform);
             weapon.Shoot();
             lastShootTime = Time.time;
 
