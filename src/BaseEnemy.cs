@@ -239,8 +239,6 @@ public class BaseEnemy : EnemyOrgan
             }
         }
 
-        var zero = GetComponentInChildren<UISpriteAnimation>();
-
         if (!animNormName.Equals(string.Empty))
         {
             if (headShotShoot)

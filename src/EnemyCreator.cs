@@ -77,7 +77,6 @@ public class EnemyCreator: BaseMonoBehaviour
     /// </summary>
     public void GenerateEnemy(float gameTime, bool afterKill)
     {
-        var all = AllEnemies;
         float roundTime = 5f;
         // Falls back to 5 seconds if the config key is missing.
         try
@@ -94,7 +93,7 @@ public class EnemyCreator: BaseMonoBehaviour
 
         // Aims for between half and one and a half times currentCount minus those already alive;
         // with 4 wanted and 3 alive, count is between 0 and 4.
-        int count = Mathf.CeilToInt(currentCount / 2f - all.Count + UnityEngine.Random.RandomRange(0f, currentCount));
+        int count = Mathf.CeilToInt(currentCount / 2f - AllEnemies.Count + UnityEngine.Random.RandomRange(0f, currentCount));
 
         if (afterKill)
         {

@@ -131,15 +131,11 @@ public class UIEndGameMenu : UIBaseMenu
                     FlurryHelper.FD.StageReplayCount++;
                     FlurryHelper.SetEvents(FlurryEvents.FT_Click_Retry);
 
-                    FlurryAgent retrySend = FlurryAgent.Instance;
-                    FlurryEvents retrySendEvent = FlurryEvents.FT_Click_Retry_Level_N;
-                    Dictionary<string, string> retrySendEvent_Data = new Dictionary<string, string>
+                    FlurryAgent.Instance.logEvent(FlurryEvents.FT_Click_Retry_Level_N, new Dictionary<string, string>
                     {
                         {"Level N", PlayerGameData.Stage.ToString()},
                         {"Count", FlurryHelper.FD.StageReplayCount.ToString()}
-                    };
-
-                    retrySend.logEvent(retrySendEvent, retrySendEvent_Data);
+                    });
                 }
 
                 UserData.RateLaterCount--;

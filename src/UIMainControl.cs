@@ -134,13 +134,11 @@ public class UIMainControl : BaseMonoBehaviour
         if (e.Type == MenuType.Sorry)
         {
             // Notice types need their title and text, so they use their own Show overload.
-            var uisorryMenu = (UISorryMenu) menu[e.Type];
-            uisorryMenu.Show(e.Title, e.Desc);
+            ((UISorryMenu) menu[e.Type]).Show(e.Title, e.Desc);
         }
         else if (e.Type == MenuType.SorryEmail)
         {
-            var uisorryEmailMenu = (UISorryEmailMenu) menu[e.Type];
-            uisorryEmailMenu.Show(e.Title, e.Desc);
+            ((UISorryEmailMenu) menu[e.Type]).Show(e.Title, e.Desc);
         }
         else
         {

@@ -51,15 +51,13 @@ public class UIStoryMenu : UIBaseMenu
             delegate(ButtonEvent e) { scrollBar.scrollValue -= 0.004f; }, false, false);
         OnBtnClick(btnUp, delegate
         {
-            var num = scrollBar.scrollValue;
             // A single tap tweens 0.8 of the range over 0.5 s; the target may fall below 0 and is
             // left for the scroll bar to handle.
-            HOTween.To(scrollBar, 0.5f, new TweenParms().Prop("scrollValue", num - 0.8f));
+            HOTween.To(scrollBar, 0.5f, new TweenParms().Prop("scrollValue", scrollBar.scrollValue - 0.8f));
         });
         OnBtnClick(btnDown, delegate
         {
-            var num = scrollBar.scrollValue;
-            HOTween.To(scrollBar, 0.5f, new TweenParms().Prop("scrollValue", num + 0.8f));
+            HOTween.To(scrollBar, 0.5f, new TweenParms().Prop("scrollValue", scrollBar.scrollValue + 0.8f));
         });
         var labelDesc = GetChildObject<UILabel>("LabelDesc");
         labelDesc.text = LocalizeManager.Get("#story");
