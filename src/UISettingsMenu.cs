@@ -110,36 +110,36 @@ public class UISettingsMenu : UIBaseMenu
 		// 1.0.
 		UserData.Sensitive = sliderValue + SLIDERDIFF;
 		UIMainControl.GoBack();
-		string text = string.Empty;
+		string direction = string.Empty;
 		// Only the direction of a change above 0.01 is reported, as ">" or "<".
-		float num = UserData.Sensitive - prevSensitive;
-		if (Mathf.Abs(num) > 0.01f)
+		float difference = UserData.Sensitive - prevSensitive;
+		if (Mathf.Abs(difference) > 0.01f)
 		{
-			text = ((!(num > 0f)) ? "<" : ">");
+			direction = ((!(difference > 0f)) ? "<" : ">");
 		}
 		// The event is sent only when something differs from the values captured in Show. "Place"
 		// is always included.
-		if (!text.Equals(string.Empty) || prevMusic != UserData.Music || prevSound != UserData.Sound || prevEffects != UserData.Effects)
+		if (!direction.Equals(string.Empty) || prevMusic != UserData.Music || prevSound != UserData.Sound || prevEffects != UserData.Effects)
 		{
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
+			Dictionary<string, string> param = new Dictionary<string, string>();
 			if (prevMusic != UserData.Music)
 			{
-				dictionary.Add("Music", (!UserData.Music) ? "OFF" : "ON");
+				param.Add("Music", (!UserData.Music) ? "OFF" : "ON");
 			}
 			if (prevSound != UserData.Sound)
 			{
-				dictionary.Add("Sound", (!UserData.Sound) ? "OFF" : "ON");
+				param.Add("Sound", (!UserData.Sound) ? "OFF" : "ON");
 			}
 			if (prevEffects != UserData.Effects)
 			{
-				dictionary.Add("Effects", (!UserData.Effects) ? "LOW" : "HI");
+				param.Add("Effects", (!UserData.Effects) ? "LOW" : "HI");
 			}
-			if (!text.Equals(string.Empty))
+			if (!direction.Equals(string.Empty))
 			{
-				dictionary.Add("Sensitivity", text);
+				param.Add("Sensitivity", direction);
 			}
-			dictionary.Add("Place", LastOpenedPlace);
-			FlurryAgent.Instance.logEvent(FlurryEvents.Settings_Change, dictionary);
+			param.Add("Place", LastOpenedPlace);
+			FlurryAgent.Instance.logEvent(FlurryEvents.Settings_Change, param);
 		}
 	}
 
