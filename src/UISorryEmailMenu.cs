@@ -33,10 +33,10 @@ public class UISorryEmailMenu : UIBaseMenu
 			InputText.enabled = false;
 			Debug.Log("OnSUBMIT");
 		};
-		UILabel childObject = this.GetChildObject<UILabel>("LabelTitle");
-		childObject.text = ((!title.Equals(string.Empty)) ? LocalizeManager.Get(title) : childObject.text);
-		UILabel childObject2 = this.GetChildObject<UILabel>("LabelDesc");
-		childObject2.text = ((!description.Equals(string.Empty)) ? LocalizeManager.Get(description) : childObject2.text);
+		UILabel labelTitle = this.GetChildObject<UILabel>("LabelTitle");
+		labelTitle.text = ((!title.Equals(string.Empty)) ? LocalizeManager.Get(title) : labelTitle.text);
+		UILabel labelDesc = this.GetChildObject<UILabel>("LabelDesc");
+		labelDesc.text = ((!description.Equals(string.Empty)) ? LocalizeManager.Get(description) : labelDesc.text);
 		OnBtnClick(this.GetChildObject<EventButton>("CloseButton"), delegate(ButtonEvent e)
 		{
 			UIMainControl.GoBack();
