@@ -87,9 +87,9 @@ public class UIGameControl : BaseMonoBehaviour
 		menu.Add(MenuType.Settings, this.GetChildObject<UISettingsMenu>());
 		fade = this.GetChildObject<UISprite>("FadeMain");
 		// Every menu is activated here; ChangeState then hides all but the requested ones.
-		foreach (UIBaseMenu value in menu.Values)
+		foreach (UIBaseMenu m in menu.Values)
 		{
-			value.SetActive(true);
+			m.SetActive(true);
 		}
 		Responder.Listen(CEvent.MenuEvent_ChangeState, delegate(MenuEvent e)
 		{
@@ -115,14 +115,14 @@ public class UIGameControl : BaseMonoBehaviour
 
 	private void ChangeLabelsName(Transform t)
 	{
-		UILabel component = t.GetComponent<UILabel>();
-		if (component != null)
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null)
 		{
-			component.text = LocalizeManager.Get(component.text);
+			label.text = LocalizeManager.Get(label.text);
 		}
-		foreach (Transform item in t)
+		foreach (Transform child in t)
 		{
-			ChangeLabelsName(item);
+			ChangeLabelsName(child);
 		}
 	}
 
@@ -141,12 +141,12 @@ public class UIGameControl : BaseMonoBehaviour
 		}
 		currentMenu.TypeOpened = e.Type;
 		currentMenu.TypeNoHide = e.TypeNoHide;
-		foreach (UIBaseMenu value in menu.Values)
+		foreach (UIBaseMenu m in menu.Values)
 		{
 			// The TypeNoHide menu stays visible under the new one.
-			if (value.Type != e.TypeNoHide)
+			if (m.Type != e.TypeNoHide)
 			{
-				value.Hide();
+				m.Hide();
 			}
 		}
 		if (e.Type == MenuType.SorryGame)

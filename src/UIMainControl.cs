@@ -99,15 +99,15 @@ public class UIMainControl : BaseMonoBehaviour
 
     private void ChangeLabelsName(Transform t)
     {
-        var component = t.GetComponent<UILabel>();
-        if (component != null)
+        var label = t.GetComponent<UILabel>();
+        if (label != null)
         {
-            all_labels += component.text + "\n";
-            component.text = LocalizeManager.Get(component.text);
+            all_labels += label.text + "\n";
+            label.text = LocalizeManager.Get(label.text);
         }
 
-        foreach (Transform transform in t)
-            ChangeLabelsName(transform);
+        foreach (Transform child in t)
+            ChangeLabelsName(child);
     }
 
     public void ChangeState(MenuEvent e)
@@ -125,10 +125,10 @@ public class UIMainControl : BaseMonoBehaviour
         currentState.TypeNoHide = e.TypeNoHide;
         // Every menu except the one marked not to hide is hidden, including the one about to be
         // shown.
-        foreach (var uibaseMenu in menu.Values)
+        foreach (var m in menu.Values)
         {
-            if (uibaseMenu.Type != currentState.TypeNoHide)
-                uibaseMenu.Hide();
+            if (m.Type != currentState.TypeNoHide)
+                m.Hide();
         }
 
         if (e.Type == MenuType.Sorry)
