@@ -80,11 +80,11 @@ public class EnemyBullet : MonoBehaviour
 				Vector3 newPos = Vector3.Slerp(startPosition, goalPosition, tCoef);
 				newPos.x = transform.position.x + stepX;
 
-				// Parabolic height: t runs from -s to +s, h = s^2 - t^2 peaks at 1.4 at mid-flight
-				// and is 0 at both ends, relative to the goal height.
-				float speed = Mathf.Sqrt(1.4f);
-				float t = (-speed + 2 * speed * tCoef);
-				float h = (-t*t + speed*speed);
+				// Parabolic height: t runs from -halfSpan to +halfSpan, h = halfSpan^2 - t^2 peaks at
+				// 1.4 at mid-flight and is 0 at both ends, relative to the goal height.
+				float halfSpan = Mathf.Sqrt(1.4f);
+				float t = (-halfSpan + 2 * halfSpan * tCoef);
+				float h = (-t*t + halfSpan*halfSpan);
 				newPos.y = goalPosition.y + h;
 
 				newPos.z = transform.position.z + stepZ;
