@@ -160,7 +160,7 @@ public class BaseEnemy : EnemyOrgan
         {
             currentAnimationName = name;
 
-            UISpriteAnimation zero = null;
+            UISpriteAnimation found = null;
             //find animations
 
             if (animations == null)
@@ -176,8 +176,8 @@ public class BaseEnemy : EnemyOrgan
                 else if (item.name.Trim().Equals(name.Trim()))
                 {
                     //play specified
-                    zero = item;
-                    zero.GetComponent<UISprite>().enabled = true;
+                    found = item;
+                    found.GetComponent<UISprite>().enabled = true;
                 }
                 else
                 {
@@ -186,14 +186,14 @@ public class BaseEnemy : EnemyOrgan
                 }
             }
 
-            if (zero == null)
+            if (found == null)
             {
                 Debug.Log("ANIM " + name);
                 return;
             }
 
-            zero.Reset();
-            zero.loop = loop;
+            found.Reset();
+            found.loop = loop;
         }
     }
 
