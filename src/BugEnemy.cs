@@ -232,12 +232,12 @@ public class BugEnemy : BaseEnemy
 				ChangeState(State.STOP_ATTACK);
 				break;
 			}
-			float Change = ConfigController.FindFloat ("Bug. Chance of first*");
-			float ChangeDec = ConfigController.FindFloat ("Bug. Decrease Chance*");
+			float Chance = ConfigController.FindFloat ("Bug. Chance of first*");
+			float ChanceDec = ConfigController.FindFloat ("Bug. Decrease Chance*");
 			// Shots are allowed only inside the Z band (ZAttackStart, ZAttackStop). The chance
-			// falls by ChangeDec with each shot in the volley. Example: first 80, decrease 20
+			// falls by ChanceDec with each shot in the volley. Example: first 80, decrease 20
 			// gives 80, 60, 40... and the volley ends on the first failed roll.
-			if (transform.localPosition.z > ZAttackStart && transform.localPosition.z < ZAttackStop && Change - numberShots*ChangeDec > Random.RandomRange(1, 100))
+			if (transform.localPosition.z > ZAttackStart && transform.localPosition.z < ZAttackStop && Chance - numberShots*ChanceDec > Random.RandomRange(1, 100))
 			{
 				numberShots++;
 				ChangeState(State.AIM);

@@ -123,11 +123,11 @@ public class HumanoidEnemy : BaseEnemy
 				ChangeState(State.AIM_LAST);
 				break;
 			}
-			float Chace = ConfigController.FindFloat("Humanoid. Chance of first*");
+			float Chance = ConfigController.FindFloat("Humanoid. Chance of first*");
 			float ChanceDec = ConfigController.FindFloat ("Humanoid. Decrease Chance*");
 			// Same falling-chance volley as the bug. Each success deals damage straight away, with
 			// no projectile.
-			if (Chace - numberShots*ChanceDec > Random.RandomRange(1, 100))
+			if (Chance - numberShots*ChanceDec > Random.RandomRange(1, 100))
 			{
 				numberShots++;
 				ChangeState(State.AIM);
