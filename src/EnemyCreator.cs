@@ -209,16 +209,16 @@ public class EnemyCreator: BaseMonoBehaviour
                 }
                 break;
             case EnemyType.HUMANOID:
-                HumanoidCover humanoidTransform = GetAvailableCover();
-                if (humanoidTransform == null)
+                HumanoidCover cover = GetAvailableCover();
+                if (cover == null)
                 {
                     return;
                 }
                 // The cover is marked busy before the delayed Show so a parallel spawn cannot take
                 // it.
-                humanoidTransform.Busy = true;
-                HumanoidEnemy humanoid = HumanoidEnemy.Duplicate(humanoidTransform.HumanoidEtalon);
-                humanoidTransform.Humanoid = humanoid;
+                cover.Busy = true;
+                HumanoidEnemy humanoid = HumanoidEnemy.Duplicate(cover.HumanoidEtalon);
+                cover.Humanoid = humanoid;
                 Wait(0.2f, () =>
                 {
                     humanoid.Show();
@@ -397,9 +397,9 @@ public class EnemyCreator: BaseMonoBehaviour
     /// </summary>
     private void InitCovers()
     {
-        var humanoidTransforms = FindObjectsOfType(typeof (HumanoidEnemy));
+        var humanoids = FindObjectsOfType(typeof (HumanoidEnemy));
         Covers = new List<HumanoidCover>();
-        foreach (HumanoidEnemy humanoid in humanoidTransforms)
+        foreach (HumanoidEnemy humanoid in humanoids)
         {
             if (!humanoid.Etalon) continue;
             Covers.Add(new HumanoidCover()
