@@ -75,13 +75,13 @@ public class Grenade : MonoBehaviour
 
     public static void Show(GameObject prefab, float time)
     {
-        GameObject go1 = Instantiate(prefab) as GameObject;
+        GameObject go = Instantiate(prefab) as GameObject;
         // Having no parent makes localPosition a world position, so vStart is used as is.
-        go1.transform.parent = null;
+        go.transform.parent = null;
 
-        Grenade g = go1.GetComponent<Grenade>();
-        go1.transform.localPosition = g.vStart;
-        go1.transform.localScale = new Vector3(0.003f, 0.003f, 1);
+        Grenade g = go.GetComponent<Grenade>();
+        go.transform.localPosition = g.vStart;
+        go.transform.localScale = new Vector3(0.003f, 0.003f, 1);
 
         g.Show(time);
     }
