@@ -115,14 +115,14 @@ public class XMLHelper {
     {
         for (int i = 0; i < nodes.Count; i++)
         {
-            Node roote = nodes[i] as Node;
-            while (roote.next != null)
+            Node node = nodes[i] as Node;
+            while (node.next != null)
             {
-                if (roote.name == name && roote.val == val)
+                if (node.name == name && node.val == val)
                 {
-                    return roote.root;
+                    return node.root;
                 }
-                roote = roote.next;
+                node = node.next;
             }
         }
         return null;
@@ -139,14 +139,14 @@ public class XMLHelper {
 
         for (int i = 0; i < nodes.Count; i++)
         {
-            Node roote = nodes[i] as Node;
-            while (roote.next != null)
+            Node node = nodes[i] as Node;
+            while (node.next != null)
             {
-                if (roote.name == name && roote.val == val)
+                if (node.name == name && node.val == val)
                 {
-                    nds.Add(roote.root);
+                    nds.Add(node.root);
                 }
-                roote = roote.next;
+                node = node.next;
             }
         }
 
