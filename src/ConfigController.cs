@@ -12,7 +12,7 @@ public class ConfigController : MonoBehaviour
 
     string[] keys;
     string[] values;
-    static int cc;
+    static int rowCount;
 
     /// <summary>
     /// Format is "key:value;" with a closing ';'. Keys and values must not contain ':' or ';'. Keys
@@ -164,15 +164,15 @@ public class ConfigController : MonoBehaviour
     {
         Dictionary<string, string> result = new Dictionary<string, string>();
 
-        string[] linew;
+        string[] lines;
         string[] words;
-        linew = config.Split(';');
+        lines = config.Split(';');
 
         // The closing ';' leaves an empty last element, which is skipped; a duplicate key makes
         // Add throw.
-        for (int i = 0; i < linew.Length - 1; i++)
+        for (int i = 0; i < lines.Length - 1; i++)
         {
-            words = linew[i].Split(':');
+            words = lines[i].Split(':');
             result.Add(words[0], words[1]);
         }
 
@@ -194,7 +194,7 @@ public class ConfigController : MonoBehaviour
     public static void Show(bool state)
     {
         Visible = state;
-        cc = 0;
+        rowCount = 0;
     }
 
     void OnGUI()
@@ -211,9 +211,9 @@ public class ConfigController : MonoBehaviour
 
         Dictionary<string, string> temp = new Dictionary<string, string>();
 
-        // The key and value arrays are built when the editor is shown (Show sets cc to 0) and then
-        // edited in place; cc is the number of rows in use.
-        if (keys == null || cc == 0)
+        // The key and value arrays are built when the editor is shown (Show sets rowCount to 0) and
+        // then edited in place; rowCount is the number of rows in use.
+        if (keys == null || rowCount == 0)
         {
             keys = new string[parameters.Count];
             values = new string[parameters.Count];
@@ -221,9 +221,9 @@ public class ConfigController : MonoBehaviour
             {
                 if (key.Key.Contains("*"))
                 {
-                    keys[cc] = key.Key;
-                    values[cc] = key.Value;
-                    cc++;
+                    keys[rowCount] = key.Key;
+                    values[rowCount] = key.Value;
+                    rowCount++;
                 }
             }
         }
@@ -246,7 +246,7 @@ public class ConfigController : MonoBehaviour
             if (configFile == null)
             {
                 ConfigController.parameters = getConfigFromString(defaultParameters);
-                cc = 0;
+                rowCount = 0;
             }
             else
             {
@@ -255,14 +255,14 @@ public class ConfigController : MonoBehaviour
                 values = null;
                 keys = new string[parameters.Count];
                 values = new string[parameters.Count];
-                cc = 0;
+                rowCount = 0;
                 foreach (KeyValuePair<string, string> key in parameters)
                 {
                     if (key.Key.Contains("*"))
                     {
-                        keys[cc] = key.Key;
-                        values[cc] = key.Value;
-                        cc++;
+                        keys[rowCount] = key.Key;
+                        values[rowCount] = key.Value;
+                        rowCount++;
                     }
                 }
             }
@@ -273,7 +273,7 @@ public class ConfigController : MonoBehaviour
             this.configName = name;
             // Edited text goes back into parameters before writing, so unsaved edits are part of
             // the file.
-            for (int i = 0; i < cc; i++)
+            for (int i = 0; i < rowCount; i++)
             {
                 ConfigController.parameters[keys[i]] = values[i];
             }
@@ -282,14 +282,14 @@ public class ConfigController : MonoBehaviour
             values = null;
             keys = new string[parameters.Count];
             values = new string[parameters.Count];
-            cc = 0;
+            rowCount = 0;
             foreach (KeyValuePair<string, string> key in parameters)
             {
                 if (key.Key.Contains("*"))
                 {
-                    keys[cc] = key.Key;
-                    values[cc] = key.Value;
-                    cc++;
+                    keys[rowCount] = key.Key;
+                    values[rowCount] = key.Value;
+                    rowCount++;
                 }
             }
         }
@@ -301,20 +301,20 @@ public class ConfigController : MonoBehaviour
             values = null;
             keys = new string[parameters.Count];
             values = new string[parameters.Count];
-            cc = 0;
+            rowCount = 0;
             foreach (KeyValuePair<string, string> key in parameters)
             {
                 if (key.Key.Contains("*"))
                 {
-                    keys[cc] = key.Key;
-                    values[cc] = key.Value;
-                    cc++;
+                    keys[rowCount] = key.Key;
+                    values[rowCount] = key.Value;
+                    rowCount++;
                 }
             }
         }
         Y1 += y1 * 2;
 
-        for (int i = 0; i < cc; i++)
+        for (int i = 0; i < rowCount; i++)
         {
             // Each row wraps to a new column when the next row would not fit.
             if (y1 * 2 + Y1 > height)
