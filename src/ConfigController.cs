@@ -205,9 +205,9 @@ public class ConfigController : MonoBehaviour
         }
 
         // With the default size 5, the name column is 200 px wide and each row is 25 px high.
-        int x1 = Mathf.CeilToInt(40 * ConfigController.FindFloat("config size*"));
-        int y1 = Mathf.CeilToInt(5 * ConfigController.FindFloat("config size*"));
-        int X1 = 0, Y1 = 0, height = Screen.height;
+        int columnWidth = Mathf.CeilToInt(40 * ConfigController.FindFloat("config size*"));
+        int rowHeight = Mathf.CeilToInt(5 * ConfigController.FindFloat("config size*"));
+        int x = 0, y = 0, height = Screen.height;
 
         Dictionary<string, string> temp = new Dictionary<string, string>();
 
@@ -228,17 +228,17 @@ public class ConfigController : MonoBehaviour
             }
         }
 
-        name = GUI.TextField(new Rect(X1, Y1, x1 / 2, y1), name);
-        Y1 += y1;
+        name = GUI.TextField(new Rect(x, y, columnWidth / 2, rowHeight), name);
+        y += rowHeight;
         // When the buttons would run past the bottom, layout moves to a new column 4/3 of a column
         // width to the right.
-        if (y1 * 4 + Y1 > height)
+        if (rowHeight * 4 + y > height)
         {
-            Y1 = 0;
-            X1 += x1 * 4 / 3;
+            y = 0;
+            x += columnWidth * 4 / 3;
         }
 
-        if (GUI.Button(new Rect(X1, Y1, x1 / 3, y1 * 2), "LOAD"))
+        if (GUI.Button(new Rect(x, y, columnWidth / 3, rowHeight * 2), "LOAD"))
         {
             this.configName = name;
             // Only the first line of the file is read, so a config must be saved as a single line.
@@ -268,7 +268,7 @@ public class ConfigController : MonoBehaviour
             }
         }
 
-        if (GUI.Button(new Rect(X1 + x1 * 1 / 3, Y1, x1 / 3, y1 * 2), "SAVE"))
+        if (GUI.Button(new Rect(x + columnWidth * 1 / 3, y, columnWidth / 3, rowHeight * 2), "SAVE"))
         {
             this.configName = name;
             // Edited text goes back into parameters before writing, so unsaved edits are part of
@@ -293,7 +293,7 @@ public class ConfigController : MonoBehaviour
                 }
             }
         }
-        if (GUI.Button(new Rect(X1 + x1 * 2 / 3, Y1, x1 / 3, y1 * 2), "NEW"))
+        if (GUI.Button(new Rect(x + columnWidth * 2 / 3, y, columnWidth / 3, rowHeight * 2), "NEW"))
         {
             // Restores the defaults in memory only; nothing is written until SAVE.
             ConfigController.parameters = getConfigFromString(defaultParameters);
@@ -312,24 +312,24 @@ public class ConfigController : MonoBehaviour
                 }
             }
         }
-        Y1 += y1 * 2;
+        y += rowHeight * 2;
 
         for (int i = 0; i < rowCount; i++)
         {
             // Each row wraps to a new column when the next row would not fit.
-            if (y1 * 2 + Y1 > height)
+            if (rowHeight * 2 + y > height)
             {
-                Y1 = 0;
-                X1 += x1 * 4 / 3;
+                y = 0;
+                x += columnWidth * 4 / 3;
             }
-            GUI.Label(new Rect(X1, Y1, x1, y1), keys[i]);
-            values[i] = GUI.TextField(new Rect(X1 + x1, Y1, x1 / 4, y1), values[i]);
-            Y1 += y1;
+            GUI.Label(new Rect(x, y, columnWidth, rowHeight), keys[i]);
+            values[i] = GUI.TextField(new Rect(x + columnWidth, y, columnWidth / 4, rowHeight), values[i]);
+            y += rowHeight;
         }
-        if (y1 * 2 + Y1 > height)
+        if (rowHeight * 2 + y > height)
         {
-            Y1 = 0;
-            X1 += x1 * 2;
+            y = 0;
+            x += columnWidth * 2;
         }
     }
 
