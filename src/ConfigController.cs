@@ -209,8 +209,6 @@ public class ConfigController : MonoBehaviour
         int rowHeight = Mathf.CeilToInt(5 * ConfigController.FindFloat("config size*"));
         int x = 0, y = 0, height = Screen.height;
 
-        Dictionary<string, string> temp = new Dictionary<string, string>();
-
         // The key and value arrays are built when the editor is shown (Show sets rowCount to 0) and
         // then edited in place; rowCount is the number of rows in use.
         if (keys == null || rowCount == 0)
