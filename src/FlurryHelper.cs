@@ -148,17 +148,17 @@ public class FlurryHelper : MonoBehaviour
 
                 // The "FT Fight Level N Start" event goes out once per stage; "Fight Level N
                 // Start" goes out on every start, and a replay leaves LevelStart as it is.
-                int laStage = PlayerGameData.Stage;
+                int startStage = PlayerGameData.Stage;
 
-                if (FD.LevelStart.Contains(laStage) == false)
+                if (FD.LevelStart.Contains(startStage) == false)
                 {
-                    FD.LevelStart.Add(laStage);
-                    FlurryAgent.Instance.logEvent("FT Fight Level " + laStage + " Start");
-                    FlurryAgent.Instance.logEvent("Fight Level " + laStage + " Start");
+                    FD.LevelStart.Add(startStage);
+                    FlurryAgent.Instance.logEvent("FT Fight Level " + startStage + " Start");
+                    FlurryAgent.Instance.logEvent("Fight Level " + startStage + " Start");
                 }
                 else
                 {
-                    FlurryAgent.Instance.logEvent("Fight Level " + laStage + " Start");
+                    FlurryAgent.Instance.logEvent("Fight Level " + startStage + " Start");
                 }
 
 
