@@ -71,13 +71,13 @@ public class FlareItem : MonoBehaviour
             return;
 
         // Local progress inside the segment. Example: t=0.3 in segment 0.2 to 0.6 gives 0.25.
-        float otn_t = (t - fd.t1) / (fd.t2 - fd.t1);
-        sprite.alpha = GetFloatBetween(fd.a1, fd.a2, otn_t);
+        float progress = (t - fd.t1) / (fd.t2 - fd.t1);
+        sprite.alpha = GetFloatBetween(fd.a1, fd.a2, progress);
 
         sprite.pivot = fd.pivot;
 
-        transform.localPosition = Vector3.Lerp(fd.p1, fd.p2, otn_t);
-        transform.localScale = Vector3.Lerp(fd.s1, fd.s2, otn_t);
+        transform.localPosition = Vector3.Lerp(fd.p1, fd.p2, progress);
+        transform.localScale = Vector3.Lerp(fd.s1, fd.s2, progress);
 
         // Rotation is 2 degrees per call, so spin speed depends on frame rate.
         if (rotate)
